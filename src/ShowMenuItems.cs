@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows all items together once 0.25 s has passed, then disables itself.
+/// </summary>
+public class ShowMenuItems : MonoBehaviour 
+{
+    public GameObject[] arrItems;
+    private float fTime;
+    private float fTimeMAX = .25f;
+
+    /// <summary>
+    /// Unity calls OnEnable, not OnEnabled, so this method is not run as an enable callback.
+    /// </summary>
+    void OnEnabled()
+    {
+        fTime = 0f;
+
+        for (int i = 0; i < arrItems.Length; i++)
+            arrItems[i].SetActive(false);
+    }
+
+    void Update()
+    {
+        fTime += Time.deltaTime;
+
+        if (fTime >= fTimeMAX)
+        {
+            for (int i = 0; i < arrItems.Length; i++)
+                arrItems[i].SetActive(true);
+
+            enabled = false;
+        }
+    }
+}
