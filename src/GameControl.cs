@@ -93,6 +93,8 @@ public class GameControl : MonoBehaviour
 		bGameOver = false;
 
 		ControlCenter.AddGame();
+
+		StartGame();
 	}
 
 	public void Update()
@@ -203,7 +205,7 @@ public class GameControl : MonoBehaviour
 
 	public void PlaySFX(int s, float delay)
 	{
-		audioGameCTRL.Play(s, 0.0f);
+		audioGameCTRL.Play(s, delay);
 	}
 
 	private void ResetArr()

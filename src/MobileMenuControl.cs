@@ -421,8 +421,7 @@ public class MobileMenuControl : MonoBehaviour
                 LeaderboardItem item = obj.GetComponent(typeof(LeaderboardItem)) as LeaderboardItem;
                 item.txtScore.text    = fbLeaderboardScores[i];
                 item.txtName.text     = fbLeaderboardNames[i];
-                // Rank text is the zero-based index, so the first row shows 0.
-                item.txtRank.text  = i.ToString();
+                item.txtRank.text  = (i + 1).ToString();
             }
         }
         else

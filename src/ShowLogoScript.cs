@@ -3,7 +3,8 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Fades the logo material in from transparent over one second, then removes itself.
+/// Fades the logo material in from transparent over one second, then starts the music, loads the
+/// menu and removes itself.
 /// </summary>
 public class ShowLogoScript : MonoBehaviour 
 {
@@ -26,6 +27,8 @@ public class ShowLogoScript : MonoBehaviour
         {
             t = 1f;
             matLogo.color = new Color(1f, 1f, 1f, 1f);
+            ControlCenter.StartBgMusic();
+            SceneManager.LoadScene("Menu");
             Destroy(this);
             return;
         }

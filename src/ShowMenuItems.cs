@@ -9,10 +9,7 @@ public class ShowMenuItems : MonoBehaviour
     private float fTime;
     private float fTimeMAX = .25f;
 
-    /// <summary>
-    /// Unity calls OnEnable, not OnEnabled, so this method is not run as an enable callback.
-    /// </summary>
-    void OnEnabled()
+    void OnEnable()
     {
         fTime = 0f;
 

@@ -31,6 +31,9 @@ public class TutorialControl : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
+        PlayerPrefs.SetInt("TUT", 1);
+        ControlCenter.bTutorial = false;
+
         SceneManager.LoadScene("Game");
     }
 
