@@ -19,7 +19,9 @@ static class Play
     public static readonly List<string> log = new List<string>();
 
     /// <summary>A new launch: new statics, a new prefs file unless kept, the example's scenes.</summary>
-    public static void Boot(bool keepPrefs = false, params (string key, float v)[] prefs)
+    public static void Boot(bool keepPrefs = false, params (string key, float v)[] prefs) => BootAt(null, keepPrefs, prefs);
+
+    public static void BootAt(string scene, bool keepPrefs = false, params (string key, float v)[] prefs)
     {
         Engine.Reset();
         FB.Reset();
@@ -42,7 +44,7 @@ static class Play
         log.Clear();
         Engine.Log = log.Add;
         UnityEngine.Random.InitState(3);
-        Host.Start(null);
+        Host.Start(scene);
     }
 
     public static void Do(params string[] commands)
@@ -66,6 +68,23 @@ static class Play
         Do("click start", "wait 0.5");
         return Find<GameControl>();
     }
+
+    /// <summary>The cells of the falling piece, in world positions.</summary>
+    public static Vector3[] Piece() => Find<BlockControl>().arrBlocks.Select(c => c.position).ToArray();
+
+    /// <summary>Lays landed cells, copies of a piece's own, into the given row on the face in view.</summary>
+    public static void Fill(GameControl game, int row, params int[] cols)
+    {
+        foreach (int c in cols)
+        {
+            GameObject cell = Object.Instantiate(game.arrBlocks[0].transform.GetChild(0).gameObject);
+            cell.transform.parent = game.transBlockDump;
+            cell.transform.position = new Vector3(c, row, 0);
+            game.SetMatrixValue(row, c, 1);
+        }
+    }
+
+    public static void Set(object o, string field, object v) => o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
 
     public static T Find<T>() where T : Component => Engine.FindAll<T>().FirstOrDefault();
     public static string Scene => SceneManager.GetActiveScene().name;
