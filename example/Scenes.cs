@@ -230,6 +230,7 @@ public static class Scenes
     {
         GameObject cell = Obj(name);
         MeshRenderer r = Rend(cell, mat);
+        cell.AddComponent<BlockInfo>().mat = mat;
         Texture2D tex = new Texture2D { name = "sheet " + name };
         SetBlockFX set = cell.AddComponent<SetBlockFX>();
         set.tex = tex;
