@@ -115,7 +115,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Trial_FreezesPlayAfter210Seconds_AndARefusedBuyLeavesItSo()
+    public void Trial_FreezesPlayAfter210Seconds_ARefusedBuyLeavesItSo_AndASaleResumes()
     {
         GameControl game = Play.ToGame();
         Play.Set(game, "fTimeTotalGamePlay", 209f);
@@ -130,6 +130,12 @@ public class GameTests
         Assert.Contains("Purchase of the full game failed.", Play.log);
         Assert.True(GameControl.bPause);
         Assert.Equal(held, Play.Piece());
+
+        Store.AppStore.bSellForTests = true;
+        Play.Do("click buy", "wait 1");
+        Assert.False(GameControl.bPause);
+        Assert.False(Play.Shows("THE TRIAL IS OVER: BUY THE FULL GAME TO PLAY ON"));
+        Assert.NotEqual(held, Play.Piece());
     }
 
     [Fact]

@@ -460,7 +460,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Escape, S, Space, Return }
+    public enum KeyCode { None, Escape, S }
 
     public struct Touch
     {

@@ -235,11 +235,8 @@ namespace UnityEngine
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => Get(n, 0f);
         public void SetTexture(string n, Texture t) => props[n] = t;
-        public Texture GetTexture(string n) => Get<Texture>(n, null);
         public void SetTextureScale(string n, Vector2 v) => props[n + " scale"] = v;
-        public Vector2 GetTextureScale(string n) => Get(n + " scale", new Vector2(1, 1));
         public void SetTextureOffset(string n, Vector2 v) => props[n + " offset"] = v;
-        public Vector2 GetTextureOffset(string n) => Get(n + " offset", Vector2.zero);
     }
 
     public class Renderer : Component
