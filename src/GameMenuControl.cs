@@ -80,9 +80,7 @@ public class GameMenuControl : MonoBehaviour
                 yield break;
             case "buysucceed":
                 objBtnBuyGame.SetActive(false);
-                ActiveMenu(false);
-                gameCTRL.SetPause(false);
-                yield break;
+                goto case "resume";
         }
     }
 

@@ -107,9 +107,12 @@ namespace UnityEngine
             });
             sClick = sTyped = null;
 
-            foreach (Object o in listDestroy.ToArray())
+            while (listDestroy.Count > 0)
+            {
+                Object o = listDestroy[0];
+                listDestroy.RemoveAt(0);
                 Remove(o);
-            listDestroy.Clear();
+            }
 
             Input.EndFrame();
 
