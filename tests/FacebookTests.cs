@@ -69,8 +69,7 @@ public class FacebookTests
         Play.Boot(false, ("TUT", 1));
         Play.Do("wait 2", "click tapToStart", "wait 2", "click login", "wait 1.5", "click start", "wait 0.5");
         GameControl game = Play.Find<GameControl>();
-        for (int i = 0; i < 80 && !GameControl.bGameOver; i++)
-            Play.Do("tap 360 100", "wait 1.5");
+        Play.DropUntilGameOver();
         int score = game.GetScore();
         Assert.Equal(score, MobileMenuControl.iScoreOnFB);
 

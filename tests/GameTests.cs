@@ -142,8 +142,7 @@ public class GameTests
     public void BlockedSpawn_EndsTheGameAndSavesTheScore_RestartAndMenuLoadTheirScenes()
     {
         GameControl game = Play.ToGame();
-        for (int i = 0; i < 80 && !GameControl.bGameOver; i++)
-            Play.Do("tap 360 100", "wait 1.5");
+        Play.DropUntilGameOver();
 
         Assert.True(GameControl.bGameOver);
         int score = game.GetScore();

@@ -69,6 +69,13 @@ static class Play
         return Find<GameControl>();
     }
 
+    /// <summary>Drops each piece as it comes until a spawn is blocked.</summary>
+    public static void DropUntilGameOver()
+    {
+        for (int i = 0; i < 80 && !GameControl.bGameOver; i++)
+            Do("tap 360 100", "wait 1.5");
+    }
+
     /// <summary>The cells of the falling piece, in world positions.</summary>
     public static Vector3[] Piece() => Find<BlockControl>().arrBlocks.Select(c => c.position).ToArray();
 
