@@ -145,8 +145,8 @@ public class
     private void
         AlgorithmFase1(Vector3[] array)
     {
-        // One buffer is reused for every variant. Each entry that AlgorithmFase2 adds to
-        // listAlgorithms refers to this same array, and later shifts and rotations overwrite it.
+        // One buffer is reused for every variant; AlgorithmFase2 adds a copy of each accepted
+        // placement to listAlgorithms, so later shifts and rotations leave the saved ones alone.
         Vector3[] newArr = new Vector3[array.Length];
 
         for (int b = 0; b < iRotateLimit; b++)
@@ -184,24 +184,23 @@ public class
         Vector3
             sidePosition = ((iRotateFase % 2 == 0) ? Vector3.left : Vector3.back);
 
-        for (int j = 1; j < array.Length; j++)
+        for (int j = 0; j < array.Length; j++)
         {
-            // Cell 0 is not moved. The others shift by -min along the column axis, so with min 3
-            // an x of 5 becomes 2.
+            // Every cell shifts by -min along the column axis, so with min 3 an x of 5 becomes 2.
             array[j] += sidePosition * min;
         }
 
         sidePosition *= -1;
 
-        // Tries 9 - max offsets, moving one column further each pass. Example: max 6 gives 3
-        // positions.
-        for (int w = 0; w < 9 - max; w++)
+        // Tries 9 - (max - min) offsets, moving one column further each pass. Example: min 0 and
+        // max 6 give 3 positions.
+        for (int w = 0; w < 9 - (max - min); w++)
         {
             array = GetDeepestePos(array);
 
             if (AlgorithmFase3(array))
             {
-                listAlgorithms.Add(array);
+                listAlgorithms.Add((Vector3[])array.Clone());
             }
 
             for (int h = 0; h < array.Length; h++)
@@ -238,11 +237,10 @@ public class
                     if (height < max)
                     {
                         highestPoints[c] = array[a];
-
-                        // Setting c to 10 ends the inner loop once the matching column has been
-                        // replaced.
-                        c = 10;
                     }
+
+                    // Setting c to 10 ends the inner loop once the matching column is found.
+                    c = 10;
                 }
                 else if (c == highestPoints.Count - 1)
                 {
@@ -258,7 +256,7 @@ public class
 
         for (int e = 0; e < highestPoints.Count; e++)
         {
-            controlH = Mathf.RoundToInt(highestPoints[e].y);
+            controlH = Mathf.RoundToInt(highestPoints[e].y) - 1;
             controlV = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? highestPoints[e].x : highestPoints[e].z));
 
             if (BlockTest(controlH, controlV))
@@ -267,8 +265,8 @@ public class
             }
         }
 
-        // Accepts when at least 90% of those cells test as blocked. With up to nine columns this
-        // means every one: 3 of 4 (75%) fails.
+        // Accepts when at least 90% of the cells beneath those test as blocked. With up to nine
+        // columns this means every one: 3 of 4 (75%) fails.
         if ((float)blockCount / highestPoints.Count >= 0.9f)
         {
             return true;
