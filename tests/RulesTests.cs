@@ -151,8 +151,9 @@ public class RulesTests
     public void LineBomb_RebuildsTheGridFromTheLandedBlocks()
     {
         GameControl game = Play.ToGame();
-        Play.Fill(game, 0, 4);
+        Play.Fill(game, 0, 4, 5);
         game.SetMatrixValue(0, 7, 1);
+        game.transBlockDump.GetChild(game.transBlockDump.childCount - 1).position = new Vector3(9, 0, 3);
 
         LineBlockFX bomb = Object.Instantiate(game.lineDestroyer.objExplosive).GetComponent<LineBlockFX>();
         bomb.bRecheck = true;
@@ -161,6 +162,21 @@ public class RulesTests
         Assert.Contains("reset", Play.log);
         Assert.True(game.BlockTest(0, 4));
         Assert.False(game.BlockTest(0, 7));
+        Play.Set(game, "iRotateState", 1);
+        Assert.True(game.BlockTest(0, 3));
+    }
+
+    [Fact]
+    public void AlgorithmOneTouch_ListsEachRestingPlacementOfAPieceAcrossTheGrid()
+    {
+        Play.Boot();
+        AlgorithmOneTouch algo = new GameObject("Algorithm").AddComponent<AlgorithmOneTouch>();
+        Vector3[] piece = { new Vector3(3, 10, 0), new Vector3(4, 10, 0), new Vector3(3, 11, 0) };
+
+        algo.Calculate(new int[20, 10], piece, 1, 0, piece[0]);
+
+        Vector3[][] placements = Enumerable.Range(0, 8).Select(x => new[] { new Vector3(x, 0, 0), new Vector3(x + 1, 0, 0), new Vector3(x, 1, 0) }).ToArray();
+        Assert.Equal(placements, Play.Get<List<Vector3[]>>(algo, "listAlgorithms"));
     }
 
     [Fact]
@@ -198,6 +214,16 @@ public class RulesTests
         ButtonControl button = g.AddComponent<ButtonControl>();
         button.sAction = "play";
         button.transBG = bar;
+        g.SetActive(true);
+        Assert.Equal(0, bar.localScale.x);
+
+        button.KeepShowing(true);
+        g.SetActive(false);
+        g.SetActive(true);
+        Play.Do("wait 0.05");
+        Assert.Equal(2, bar.localScale.x);
+        g.SetActive(false);
+        button.KeepShowing(false);
         g.SetActive(true);
         Assert.Equal(0, bar.localScale.x);
 
@@ -269,6 +295,7 @@ public class RulesTests
         Assert.All(line.arrLines, s => Assert.False(s.activeSelf));
         Assert.Equal(new Vector3(0, 50, 0), line.transSELF.localPosition);
         Assert.Equal(0, line.matLine.GetFloat("_Cutoff"));
+        Time.timeScale = 2;
         line.enabled = true;
         Play.Do("wait 0.5");
         Assert.All(line.arrLines, s => Assert.True(s.activeSelf));
