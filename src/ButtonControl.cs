@@ -46,6 +46,8 @@ public class ButtonControl : MonoBehaviour
     /// </summary>
     public string ButtonDown()
     {
+        // A close still running from the last release would shrink the bar again.
+        StopAllCoroutines();
         StartCoroutine(Open());
 
         return bActionWithDown ? sAction : string.Empty;
@@ -79,11 +81,11 @@ public class ButtonControl : MonoBehaviour
 
     public void KeepShowing(bool b)
     {
-        // Unpinning a pinned bar hides it at once when the object is active, or runs Close when it
-        // is not.
+        // Unpinning a pinned bar runs Close when the object is active, or hides it at once when it
+        // is not, since coroutines cannot start on an inactive object.
         if (!b && bKeepShowing)
         {
-            if (!gameObject.activeSelf)
+            if (gameObject.activeInHierarchy)
                 StartCoroutine(Close());
             else
             {

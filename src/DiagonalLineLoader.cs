@@ -40,6 +40,10 @@ public class DiagonalLineLoader : MonoBehaviour
 
         if (iLine >= arrLines.Length)
         {
+            // A long frame can step past the last lines, so all are shown before stopping.
+            for (int i = 0; i < arrLines.Length; i++)
+                arrLines[i].SetActive(true);
+
             if (!bReset)
                 Destroy(this);
             else

@@ -18,8 +18,8 @@ public class MenuButtonControl : MonoBehaviour
 
     private void OnEnable()
     {
-        // Glow starts collapsed on each enable, so a pinned glow is not redrawn after re-enable.
-        transGlow.localScale = new Vector3(0f, 1f, 1f);
+        // Glow starts collapsed on each enable, or open while pinned.
+        transGlow.localScale = bKeepShowing ? Vector3.one : new Vector3(0f, 1f, 1f);
         StartCoroutine(FadeInText());
     }
 
@@ -87,8 +87,7 @@ public class MenuButtonControl : MonoBehaviour
         float t = fTime2Close;
         Vector3 s = Vector3.one;
 
-        // Unlike ButtonControl, this close is not cut short by pinning; pinning during it still
-        // leaves the glow collapsed.
+        // Like ButtonControl, this close is cut short by pinning, which leaves the glow to Open.
         while (t > 0f)
         {
             s.x = t / fTime2Close;
@@ -96,6 +95,9 @@ public class MenuButtonControl : MonoBehaviour
 
             t -= Time.deltaTime;
             yield return null;
+
+            if (bKeepShowing)
+                yield break;
         }
 
         transGlow.localScale = new Vector3(0f, 1f, 1f);

@@ -49,8 +49,5 @@ public class MenuItemControl : MonoBehaviour
             yield return new WaitForSeconds(.25f);
             arrItems[i].SetActive(true);
         }
-
-        // Disabling here does not stop the sequence from rerunning on the next OnEnable.
-        enabled = false;
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows all items together once 0.25 s has passed, then disables itself.
+/// Shows all items together once 0.25 s has passed, and again on each later enable.
 /// </summary>
 public class ShowMenuItems : MonoBehaviour 
 {
@@ -25,8 +25,6 @@ public class ShowMenuItems : MonoBehaviour
         {
             for (int i = 0; i < arrItems.Length; i++)
                 arrItems[i].SetActive(true);
-
-            enabled = false;
         }
     }
 }

@@ -112,6 +112,12 @@ public class GameTests
         Assert.False(GameControl.bPause);
         Assert.False(Play.Shows("PAUSE"));
         Assert.NotEqual(held, Play.Piece());
+
+        Play.Do("tap 700 1270", "wait 0.1");
+        Assert.True(Play.Shows("PAUSE"));
+        Assert.False(Play.Shows("RESUME"));
+        Play.Do("wait 0.5");
+        Assert.True(Play.Shows("RESUME"));
     }
 
     [Fact]

@@ -38,7 +38,9 @@ public class MenuTests
 
         Play.Do("click settings", "wait 1.5");
         Assert.True(menu.arrMenuItems[2].activeSelf);
-        Play.Do("key Escape", "wait 1.5");
+        Play.Do("key Escape", "wait 0.3");
+        Assert.False(Play.Shows("START"));
+        Play.Do("wait 1.2");
         Assert.False(menu.arrMenuItems[2].activeSelf);
         Assert.True(menu.arrMenuItems[1].activeSelf);
 
@@ -47,9 +49,19 @@ public class MenuTests
         Play.Do("click localLeaderboard", "wait 0.5");
         Assert.True(menu.arrLeaderboard[1].activeSelf);
         Assert.False(menu.arrLeaderboard[0].activeSelf);
+        MenuButtonControl tab = menu.arrButtonLeaderboard[0];
+        tab.OnPressed();
+        tab.OnPressedUp();
+        tab.KeepShowing(true);
+        Play.Do("wait 0.5");
+        Assert.Equal(1, tab.transGlow.localScale.x);
         Play.Do("click fbLeaderboard", "wait 0.5");
         Assert.True(menu.arrLeaderboard[0].activeSelf);
         Assert.False(menu.arrLeaderboard[1].activeSelf);
+        menu.arrMenuItems[3].SetActive(false);
+        menu.arrMenuItems[3].SetActive(true);
+        Play.Do("wait 1");
+        Assert.Equal(1, tab.transGlow.localScale.x);
         Play.Do("click menu", "wait 1.5");
         Assert.True(menu.arrMenuItems[1].activeSelf);
     }

@@ -436,7 +436,7 @@ namespace UnityEngine
             c.dResumeAt = c.routine.Current is WaitForSeconds w ? Time.dTime + w.fSeconds : 0;
         }
 
-        static void StopCoroutines(MonoBehaviour mb) => listRoutines.ForEach(c => c.bDone |= ReferenceEquals(c.owner, mb));
+        internal static void StopCoroutines(MonoBehaviour mb) => listRoutines.ForEach(c => c.bDone |= ReferenceEquals(c.owner, mb));
 
         // INPUT FROM THE HOST
 
