@@ -443,7 +443,7 @@ public class GameControl : MonoBehaviour
 			arr2DSide[row, c] = 0;
 		}
 
-		// Every row above the given row moves down by one. The top row keeps its old contents.
+		// Every row above the given row moves down by one, and the top row is left empty.
 		for (int r = row + 1; r < h; r++)
 		{
 			for (int c = 0; c < 10; c++)
@@ -451,6 +451,12 @@ public class GameControl : MonoBehaviour
 				arr2DFront[r - 1, c] = arr2DFront[r, c];
 				arr2DSide[r - 1, c] = arr2DSide[r, c];
 			}
+		}
+
+		for (int c = 0; c < 10; c++)
+		{
+			arr2DFront[h - 1, c] = 0;
+			arr2DSide[h - 1, c] = 0;
 		}
 	}
 
@@ -809,8 +815,9 @@ public class GameControl : MonoBehaviour
 				h = Mathf.RoundToInt(child.position.z);
 
 				// Builds both grids again from the world positions of the landed blocks. The
-				// column comes from x on front views and from z on side views.
-				SetMatrixValue(r, (iRotateState % 2 == 0) ? c : h, 1);
+				// column comes from x on the front grid and from z on the side grid.
+				arr2DFront[r, c] = 1;
+				arr2DSide[r, h] = 1;
 			}
 		}
 	}
