@@ -201,7 +201,7 @@ public class MobileMenuControl : MonoBehaviour
                 objIAP_Thanks.SetActive(false);
                 yield break;
             case "rate":
-                Application.OpenURL("market://details?id=com.evnetro.QuatrosOrigins ");
+                Application.OpenURL("market://details?id=com.evnetro.QuatrosOrigins");
                 objRate.SetActive(false);
                 // The two rate cases use break and the rest yield break; both end the coroutine.
                 break;
@@ -478,11 +478,11 @@ public class MobileMenuControl : MonoBehaviour
 
     private void GetScoreOfUser()
     {
-        FB.API("/app/scores", HttpMethod.GET, this.ScoreCallback);
+        FB.API("/me/scores", HttpMethod.GET, this.ScoreCallback);
     }
 
     /// <summary>
-    /// Keeps only the last entry's score when several are returned; the value is reset to 0 first.
+    /// Reads the player's own score from /me/scores; the value is reset to 0 first.
     /// </summary>
     private void ScoreCallback(IResult result)
     {

@@ -26,6 +26,7 @@ public class FacebookTests
     {
         Play.Boot();
         PostAs("1", "Player", 700);
+        PostAs("2", "Ann", 300);
         Play.Do("wait 2", "click tapToStart", "wait 2", "click login", "wait 1.5");
 
         Assert.True(FB.IsLoggedIn);

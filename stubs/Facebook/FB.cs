@@ -61,7 +61,7 @@ namespace Facebook.Unity
             scores.Clear();
         }
 
-        /// <summary>Serves "/me/scores" POST and "/app/scores" GET; anything else is an error.</summary>
+        /// <summary>Serves "/me/scores" POST and GET, and "/app/scores" GET; anything else is an error.</summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IResult> callback, IDictionary<string, string> formData = null)
         {
             string path = query.Split('?')[0];
@@ -73,9 +73,9 @@ namespace Facebook.Unity
                 scores[sPlayerId] = (sPlayerName, score);
                 r = new Result { RawResult = JsonSerializer.Serialize(new { success = true }) };
             }
-            else if (path == "/app/scores" && method == HttpMethod.GET)
+            else if ((path == "/app/scores" || path == "/me/scores") && method == HttpMethod.GET)
             {
-                var data = scores.OrderByDescending(p => p.Value.score).Select(p => new { score = p.Value.score, user = new { id = p.Key, name = p.Value.name } });
+                var data = scores.Where(p => path == "/app/scores" || p.Key == sPlayerId).OrderByDescending(p => p.Value.score).Select(p => new { score = p.Value.score, user = new { id = p.Key, name = p.Value.name } });
                 r = new Result { RawResult = JsonSerializer.Serialize(new { data }) };
             }
             callback?.Invoke(r);
