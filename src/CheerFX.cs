@@ -20,8 +20,7 @@ public class CheerFX : MonoBehaviour {
             fTime += Time.deltaTime;
             if (fTime >= fTimeMAX) {
                 fTime = 0;
-                // Only the first step waits 0.5; fTimeMAX is never set back, so later cheers step
-                // every 0.15 seconds from the start.
+                // Only the first step waits 0.5; SetCheer sets it back for the next cheer.
                 fTimeMAX = 0.15f;
                 iStage++;
                 if (iStage >= arrTxtMesh.Length) {
@@ -44,6 +43,7 @@ public class CheerFX : MonoBehaviour {
         arrTxtMesh[0].gameObject.SetActive(true);
         iStage = 0;
         iColor = clr;
+        fTimeMAX = 0.5f;
 
         if (iColor == 0) {  //COMBO
             if (score < 300) {
@@ -97,6 +97,7 @@ public class CheerFX : MonoBehaviour {
         }
 
         arrTxtMesh[0].text = arrCheers[iCheer];
+        arrTxtMesh[0].color = arrColors[iColor];
     }
 
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// S key saves a screenshot at 8x resolution; names repeat within the same minute.
+/// S key saves a screenshot at 8x resolution; names repeat only within the same minute.
 /// </summary>
 public class Screenshotter : MonoBehaviour
 {
@@ -9,7 +9,7 @@ public class Screenshotter : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.S))
         {
-            var name = "Screenshot_" + System.DateTime.Now.Minute + ".png";
+            var name = "Screenshot_" + System.DateTime.Now.ToString("yyyyMMdd_HHmm") + ".png";
             Application.CaptureScreenshot(name, 8);
         }
 	}

@@ -34,18 +34,19 @@ public class SetBlockFX : MonoBehaviour {
         int index = (int)(Time.timeSinceLevelLoad * iFPS) % (iTiles * iTiles);
 
         if (index != iLastIndex) {
+            // Once all 16 cells have shown, fY is 5, which ends the animation.
+            if (fY > iTiles) {
+                Destroy(renderSELF.material);
+                renderSELF.sharedMaterial = matNeutral;
+                Destroy(this);
+                return;
+            }
             Vector2 fOffset = new Vector2(fX * vSize.x, (1f - vSize.y * fY));
             fX++;
             if (fX / iTiles == 1) {
                 if (iTiles != 1) {
                     fY++;
                     fX = 0;
-                }
-                // After 16 cells fY reaches 5, which ends the animation.
-                if (fY > iTiles) {
-                    renderSELF.sharedMaterial = matNeutral;
-                    Destroy(this);
-                    return;
                 }
             }
             renderSELF.material.SetTextureOffset("_MainTex", fOffset);
