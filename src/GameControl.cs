@@ -453,11 +453,7 @@ public class GameControl : MonoBehaviour
 			}
 		}
 
-		for (int c = 0; c < 10; c++)
-		{
-			arr2DFront[h - 1, c] = 0;
-			arr2DSide[h - 1, c] = 0;
-		}
+		DestroyLineMatrix(h - 1);
 	}
 
 	public void PushOneColumnDown(int x, int y)
