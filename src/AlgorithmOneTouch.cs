@@ -281,7 +281,7 @@ public class
         {
             // Any exception, including an out-of-range index, counts as blocked, so the grid's
             // edges behave as walls.
-            return ((arrGrid[row, col] == 1) ? true : false);
+            return arrGrid[row, col] == 1;
         }
         catch
         {

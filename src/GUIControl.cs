@@ -136,10 +136,10 @@ public class GUIControl : MonoBehaviour {
     void AddScoreTechnique() {
         fTimeScore -= fTimeMaxScore;
 
-        for (float i = 1000; i >= 1; i /= 10) {
+        for (int i = 1000; i >= 1; i /= 10) {
             if (iScore2Add >= i) {
-                iScore += (int)i;
-                iScore2Add -= (int)i;
+                iScore += i;
+                iScore2Add -= i;
             }
         }
 

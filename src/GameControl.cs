@@ -232,7 +232,7 @@ public class GameControl : MonoBehaviour
 			return;
 		}
 
-		GameObject g = Instantiate(arrBlocks[iNextBlock], GetPositionForNewBlock(), GetRotationForNewBlock()) as GameObject;
+		GameObject g = Instantiate(arrBlocks[iNextBlock], GetPositionForNewBlock(), GetRotationForNewBlock());
 		blockCTRL = g.GetComponent<BlockControl>();
 		GetRandomBlock();
 		nextCTRL.SetBlock(iNextBlock, iNextBlockPremonition, iNextBlockPremonition2);
@@ -316,7 +316,7 @@ public class GameControl : MonoBehaviour
 	{
 		try
 		{
-			return (GetMatrixValue(row, col) == 1) ? true : false;
+			return GetMatrixValue(row, col) == 1;
 		}
 		catch (System.Exception)
 		{

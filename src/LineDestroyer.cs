@@ -178,7 +178,7 @@ public class LineDestroyer : MonoBehaviour
 		for (int j = 0; j < arrRows.Length; j++)
 		{
 			texResult[j] = arrEqual[iLineCount][0].GetComponent<LineBlockFX>().tex;
-			objResult[j] = Instantiate(objExplosive, GetPos(arrRows[j]), GetRot()) as GameObject;
+			objResult[j] = Instantiate(objExplosive, GetPos(arrRows[j]), GetRot());
 			b = objResult[j].GetComponent<LineBlockFX>();
 			b.tex = GetTex(arrRows[j]);
 		}

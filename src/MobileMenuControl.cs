@@ -418,7 +418,7 @@ public class MobileMenuControl : MonoBehaviour
 
                 listFbItems.Add(obj);
 
-                LeaderboardItem item = obj.GetComponent(typeof(LeaderboardItem)) as LeaderboardItem;
+                LeaderboardItem item = obj.GetComponent<LeaderboardItem>();
                 item.txtScore.text    = fbLeaderboardScores[i];
                 item.txtName.text     = fbLeaderboardNames[i];
                 item.txtRank.text  = (i + 1).ToString();
