@@ -159,11 +159,11 @@ public class BlockControl : MonoBehaviour
     public bool
         PushDown()
     {
-        transSelf.Translate(new Vector3(0, -1, 0), Space.World);
+        transSelf.Translate(Vector3.down, Space.World);
 
         if (ControlBlock())
         {
-            transSelf.Translate(new Vector3(0, 1, 0), Space.World);
+            transSelf.Translate(Vector3.up, Space.World);
 
             return true;
         }

@@ -427,8 +427,7 @@ public class GameControl : MonoBehaviour
 
 	private void DestroyLineMatrix(int row)
 	{
-		// The 10 must match w.
-		for (int c = 0; c < 10; c++)
+		for (int c = 0; c < w; c++)
 		{
 			arr2DFront[row, c] = 0;
 			arr2DSide[row, c] = 0;
@@ -437,7 +436,7 @@ public class GameControl : MonoBehaviour
 
 	public void PushOneRowDown(int row)
 	{
-		for (int c = 0; c < 10; c++)
+		for (int c = 0; c < w; c++)
 		{
 			arr2DFront[row, c] = 0;
 			arr2DSide[row, c] = 0;
@@ -446,7 +445,7 @@ public class GameControl : MonoBehaviour
 		// Every row above the given row moves down by one, and the top row is left empty.
 		for (int r = row + 1; r < h; r++)
 		{
-			for (int c = 0; c < 10; c++)
+			for (int c = 0; c < w; c++)
 			{
 				arr2DFront[r - 1, c] = arr2DFront[r, c];
 				arr2DSide[r - 1, c] = arr2DSide[r, c];
