@@ -177,7 +177,7 @@ public class GUIControl : MonoBehaviour {
     /// Counts elapsed time up; the bar and digits show what remains, and nothing stops this going
     /// past fTimerMAX.
     /// </summary>
-    public void Add2Timer2(float a) {
+    public void Add2Timer(float a) {
 
         fTimeTimer += a;
 

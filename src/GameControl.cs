@@ -608,7 +608,7 @@ public class GameControl : MonoBehaviour
 			// pile up delay. A manual down move restarts the fall timer at zero.
 			fTime = (bAuto) ? fTime - fSpeedBlock : 0.0f;
 
-			guiCTRL.Add2Timer2(arrSpeedLevelUnlimit[iLevel - 1]);
+			guiCTRL.Add2Timer(arrSpeedLevelUnlimit[iLevel - 1]);
 
 			// A true return from PushDown means the piece has landed. It is then fixed in place,
 			// and the board is checked for full rows.
@@ -800,48 +800,48 @@ public class GameControl : MonoBehaviour
 		Debug.Log("reset");
 		ResetArr();
 
-		int r, c, h;
+		int r, c, z;
 		foreach (Transform child in transBlockDump)
 		{
 			if (child.name != transBlockDump.name)
 			{
 				r = Mathf.RoundToInt(child.position.y);
 				c = Mathf.RoundToInt(child.position.x);
-				h = Mathf.RoundToInt(child.position.z);
+				z = Mathf.RoundToInt(child.position.z);
 
 				// Builds both grids again from the world positions of the landed blocks. The
 				// column comes from x on the front grid and from z on the side grid.
 				arr2DFront[r, c] = 1;
-				arr2DSide[r, h] = 1;
+				arr2DSide[r, z] = 1;
 			}
 		}
 	}
 
 	private void ExpandLevels(int lvls)
 	{
-		float[] arrSpdS = new float[lvls];
-		float[] arrSpdL = new float[lvls];
+		float[] arrScore = new float[lvls];
+		float[] arrSpeed = new float[lvls];
 		int[] arrLines = new int[lvls];
 
 		// Keeps the existing 20 levels. Each added level adds 5 to the score factor and 10 to the
 		// line goal, and keeps the last speed.
 		for (int i = 0; i < arrScoreLevel.Length; i++)
 		{
-			arrSpdS[i] = arrScoreLevel[i];
-			arrSpdL[i] = arrSpeedLevelUnlimit[i];
+			arrScore[i] = arrScoreLevel[i];
+			arrSpeed[i] = arrSpeedLevelUnlimit[i];
 			arrLines[i] = arrLinesLevel[i];
 		}
 
 
 		for (int i = arrScoreLevel.Length; i < lvls; i++)
 		{
-			arrSpdS[i] = arrSpdS[i - 1] + 5.0f;
-			arrSpdL[i] = arrSpdL[i - 1];
+			arrScore[i] = arrScore[i - 1] + 5.0f;
+			arrSpeed[i] = arrSpeed[i - 1];
 			arrLines[i] = arrLines[i - 1] + 10;
 		}
 
-		arrScoreLevel = arrSpdS;
-		arrSpeedLevelUnlimit = arrSpdL;
+		arrScoreLevel = arrScore;
+		arrSpeedLevelUnlimit = arrSpeed;
 		arrLinesLevel = arrLines;
 	}
 

@@ -51,14 +51,14 @@ public class LineDestroyer : MonoBehaviour
 
 		int iCounter = 0;
 
-		int r, c, h;
+		int r, c, z;
 		foreach (Transform child in o.transform)
 		{
 			if (child.name != o.name)
 			{
 				r = Mathf.RoundToInt(child.position.y);
 				c = Mathf.RoundToInt(child.position.x);
-				h = Mathf.RoundToInt(child.position.z);
+				z = Mathf.RoundToInt(child.position.z);
 
 				bool b = true;
 				for (int i = 0; i < arrRows.Length; i++)
@@ -72,7 +72,7 @@ public class LineDestroyer : MonoBehaviour
 						}
 						else if (iRotateState == 1)
 						{
-							arrEqual[h].Add(child);
+							arrEqual[z].Add(child);
 						}
 						else if (iRotateState == 2)
 						{
@@ -80,7 +80,7 @@ public class LineDestroyer : MonoBehaviour
 						}
 						else
 						{
-							arrEqual[Mathf.Abs(h - 9)].Add(child);
+							arrEqual[Mathf.Abs(z - 9)].Add(child);
 						}
 
 						// Each block named with "Special" that lies in a cleared row raises the
@@ -99,13 +99,13 @@ public class LineDestroyer : MonoBehaviour
 							arrNoEqual[c].Add(child);
 							break;
 						case 1:
-							arrNoEqual[h].Add(child);
+							arrNoEqual[z].Add(child);
 							break;
 						case 2:
 							arrNoEqual[Mathf.Abs(c - 9)].Add(child);
 							break;
 						default:
-							arrNoEqual[Mathf.Abs(h - 9)].Add(child);
+							arrNoEqual[Mathf.Abs(z - 9)].Add(child);
 							break;
 					}
 				}
