@@ -13,7 +13,7 @@ using Facebook.Unity;
 public class MobileMenuControl : MonoBehaviour 
 {
     /// <summary>
-    /// Last score read from /app/scores; static so it stays readable across scene loads.
+    /// Last score read from /me/scores; static so it stays readable across scene loads.
     /// </summary>
     public static int iScoreOnFB = 0;
 

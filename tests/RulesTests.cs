@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules that the jobs rest on, and the public calls that no scene reaches yet.</summary>
+/// <summary>The game's rules, and the public calls that no scene reaches yet.</summary>
 public class RulesTests
 {
     [Fact]
