@@ -110,16 +110,16 @@ public class
         ControlBlock(Vector3[] array)
     {
         int
-            x = 0,
-            z = 0;
+            controlH = 0,
+            controlV = 0;
 
         for (int a = 0; a < array.Length; a++)
         {
-            x = Mathf.RoundToInt(array[a].y);
+            controlH = Mathf.RoundToInt(array[a].y);
             // Even rotation phases take the column from x, odd phases from z.
-            z = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? array[a].x : array[a].z));
+            controlV = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? array[a].x : array[a].z));
 
-            if (BlockTest(x, z))
+            if (BlockTest(controlH, controlV))
             {
                 return true;
             }
@@ -213,38 +213,38 @@ public class
         AlgorithmFase3(Vector3[] array)
     {
         List<Vector3>
-            highestPoints = new List<Vector3>();
+            lowestPoints = new List<Vector3>();
 
         // Keeps the lowest cell found in each distinct column.
-        highestPoints.Add(array[0]);
+        lowestPoints.Add(array[0]);
 
         for (int a = 1; a < array.Length; a++)
         {
             int
                 b = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? array[a].x : array[a].z));
             
-            for (int c = 0; c < highestPoints.Count; c++)
+            for (int c = 0; c < lowestPoints.Count; c++)
             {
                 int
-                    d = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? highestPoints[c].x : highestPoints[c].z));
+                    d = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? lowestPoints[c].x : lowestPoints[c].z));
                  
                 if (b == d)
                 {
                     int
                         height = Mathf.RoundToInt(array[a].y),
-                        max = Mathf.RoundToInt(highestPoints[c].y);
+                        lowest = Mathf.RoundToInt(lowestPoints[c].y);
 
-                    if (height < max)
+                    if (height < lowest)
                     {
-                        highestPoints[c] = array[a];
+                        lowestPoints[c] = array[a];
                     }
 
                     // Setting c to 10 ends the inner loop once the matching column is found.
                     c = 10;
                 }
-                else if (c == highestPoints.Count - 1)
+                else if (c == lowestPoints.Count - 1)
                 {
-                    highestPoints.Add(array[a]);
+                    lowestPoints.Add(array[a]);
                 }
             }
         }
@@ -254,10 +254,10 @@ public class
         int controlH,
             controlV;
 
-        for (int e = 0; e < highestPoints.Count; e++)
+        for (int e = 0; e < lowestPoints.Count; e++)
         {
-            controlH = Mathf.RoundToInt(highestPoints[e].y) - 1;
-            controlV = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? highestPoints[e].x : highestPoints[e].z));
+            controlH = Mathf.RoundToInt(lowestPoints[e].y) - 1;
+            controlV = Mathf.RoundToInt(((iRotateFase % 2 == 0) ? lowestPoints[e].x : lowestPoints[e].z));
 
             if (BlockTest(controlH, controlV))
             {
@@ -267,7 +267,7 @@ public class
 
         // Accepts when at least 90% of the cells beneath those test as blocked. With up to nine
         // columns this means every one: 3 of 4 (75%) fails.
-        if ((float)blockCount / highestPoints.Count >= 0.9f)
+        if ((float)blockCount / lowestPoints.Count >= 0.9f)
         {
             return true;
         }

@@ -44,7 +44,7 @@ public class LineBlockFX : MonoBehaviour {
         int index = (int)(Time.timeSinceLevelLoad * iFPS) % (iTiles * iTiles);
 
         if (index != iLastIndex) {
-            Vector2 fOffset = new Vector2(fX * vSize.x, (1f - vSize.y * fY));
+            Vector2 vOffset = new Vector2(fX * vSize.x, (1f - vSize.y * fY));
             fX++;
             // After the last column it moves to the next row; with one tile only the column count
             // moves.
@@ -81,7 +81,7 @@ public class LineBlockFX : MonoBehaviour {
             }
 
             if (!bSpecial)
-                renderSELF.material.SetTextureOffset("_MainTex", fOffset);
+                renderSELF.material.SetTextureOffset("_MainTex", vOffset);
 
             iLastIndex = index;
 

@@ -41,7 +41,7 @@ public class SetBlockFX : MonoBehaviour {
                 Destroy(this);
                 return;
             }
-            Vector2 fOffset = new Vector2(fX * vSize.x, (1f - vSize.y * fY));
+            Vector2 vOffset = new Vector2(fX * vSize.x, (1f - vSize.y * fY));
             fX++;
             if (fX / iTiles == 1) {
                 if (iTiles != 1) {
@@ -49,7 +49,7 @@ public class SetBlockFX : MonoBehaviour {
                     fX = 0;
                 }
             }
-            renderSELF.material.SetTextureOffset("_MainTex", fOffset);
+            renderSELF.material.SetTextureOffset("_MainTex", vOffset);
 
             iLastIndex = index;
 
