@@ -35,23 +35,20 @@ public class DiagonalLineLoader : MonoBehaviour
     {
         fTime += Time.deltaTime;
 
-        // Example: after 0.05 s, iLine is 2, so lines 0 to 2 are active.
+        // Example: after 0.05 s, iLine is 2, so lines 0 to 2 are active. A long frame can step
+        // past the last lines, so all are shown before stopping.
         int iLine = (int)(fTime / fTimePerLine);
+
+        for (int i = 0; i < arrLines.Length && i <= iLine; i++)
+            arrLines[i].SetActive(true);
 
         if (iLine >= arrLines.Length)
         {
-            // A long frame can step past the last lines, so all are shown before stopping.
-            for (int i = 0; i < arrLines.Length; i++)
-                arrLines[i].SetActive(true);
-
             if (!bReset)
                 Destroy(this);
             else
                 enabled = false;
         }
-        else
-            for (int i = 0; i < iLine + 1; i++)
-                arrLines[i].SetActive(true);
     }
 
     /// <summary>
