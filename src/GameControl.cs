@@ -436,11 +436,7 @@ public class GameControl : MonoBehaviour
 
 	public void PushOneRowDown(int row)
 	{
-		for (int c = 0; c < w; c++)
-		{
-			arr2DFront[row, c] = 0;
-			arr2DSide[row, c] = 0;
-		}
+		DestroyLineMatrix(row);
 
 		// Every row above the given row moves down by one, and the top row is left empty.
 		for (int r = row + 1; r < h; r++)
